@@ -83,8 +83,11 @@ public class FileSystemCacheTokenService : ITokenService
 
         TokenResponse tokenResponse = await _authClient.RequestTokenAsync(deviceAuthorizationResponse);
 
-        // A response with no access token yields an empty string, which is still written to the
-        // cache.
+        if (tokenResponse.IsError)
+        {
+            throw new InvalidOperationException(tokenResponse.Error);
+        }
+
         return tokenResponse.AccessToken ?? string.Empty;
     }
 
